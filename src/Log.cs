@@ -1,0 +1,102 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+
+namespace WiMax
+{
+    /// <summary>
+    /// Binary log made of records: a one-byte id, a UInt16 length, then that many data bytes.
+    /// </summary>
+    public class Log
+    {
+        public bool Logging = false;
+        BinaryWriter LogFile;
+        FileStream fs; 
+        public string FileName = "";
+        public string FileSize = "0 bytes";
+
+        public Log()
+        {
+        }
+
+        public void Open(string filename)
+        {
+            fs = new FileStream(filename, FileMode.Create);
+            LogFile = new BinaryWriter(fs);
+            this.FileName = filename;
+            // Header: bytes 0 to 6 are fixed, 7 to 12 are the serial number, 13 to 28 the firmware
+            // version, 29 to 30 the band count, then 8 bytes per band (start and stop). Three
+            // bands give 55 bytes.
+            uint header_size = (uint)(31 + WiMax.Rf.CBands * 8);
+            byte[] tmp = new byte[header_size];
+            tmp[0] = (byte)'B';
+            tmp[1] = (byte)'V';
+            tmp[2] = (byte)'S';
+            tmp[3] = (byte)'Y';
+            tmp[4] = (byte)'F';
+            tmp[5] = (byte)' ';
+            tmp[6] = (byte)0x01;
+            int i;
+            for (i = 0; i < 6; i++)
+            {
+                tmp[i + 7] = (byte)WiMax.chSerialNumber[i];
+            }
+            for (i = 0; i < 16; i++)
+            {
+                tmp[i + 13] = (byte)WiMax.chFirmwareVersion[i];
+            }
+            Toolbox.ToBytes(WiMax.Rf.CBands, ref tmp, (short)29);
+            short ndx = 31;
+            for (i = 0; i < WiMax.Rf.CBands; i++)
+            {   
+                Toolbox.ToBytes(WiMax.Rf.CBand[i].Start, ref tmp, ndx);
+                ndx += 4;
+                Toolbox.ToBytes(WiMax.Rf.CBand[i].Stop, ref tmp, ndx);
+                ndx += 4;
+            }
+            Write(0, tmp, header_size);
+
+            // One count byte plus 16 four-byte entries, always 65 bytes, whatever the list length.
+            uint scan_size = (uint)(1 + 4 * 16);
+            tmp = new byte[scan_size];
+            ndx = 0;
+            tmp[ndx++] = WiMax.ReportedFrequencyListLength;
+            for (short j = 0; j < 16; j++)
+            {
+                Toolbox.ToBytes(WiMax.ReportedFrequencyList[j], ref tmp, ndx);
+                ndx += 4;
+            }
+            Write(15, tmp, scan_size);
+
+            // Reuses the scan buffer, and only its first 2 bytes are written.
+            tmp[0] = WiMax.CurrentPreamble;
+            tmp[1] = WiMax.FrequencyListIndex;
+            Write(13, tmp, 2);
+            Logging = true;
+        }
+
+        public void Write(byte id, byte[] data, uint bytes)
+        {
+            LogFile.Write(id);
+            // The length is cut to 16 bits, so a record must stay below 65536 bytes.
+            LogFile.Write((UInt16)bytes);
+            LogFile.Write(data, 0, (int)bytes);
+            FileSize = fs.Length.ToString() + " bytes";
+        }
+
+        public string Name()
+        {
+            FileInfo fi = new FileInfo(FileName);
+            return fi.Name;
+        }
+
+        public void Close()
+        {
+            Logging = false;
+            if (LogFile != null)
+            {
+                LogFile.Close();
+            }
+        }
+    }
+}
