@@ -462,7 +462,7 @@ namespace WiMax
             fmt.LineAlignment = StringAlignment.Center;
             g.DrawString(TopLegendStr, font, WhiteBrush, TopLegendRect, fmt);
             g.DrawString(BottomLegendStr, font, WhiteBrush, BottomLegendRect, fmt);
-            WiMax.Draw.BoxRotatedText(g, LeftLegendStr, 90, font, WhiteBrush, LeftLegendRect);
+            Draw.BoxRotatedText(g, LeftLegendStr, 90, font, WhiteBrush, LeftLegendRect);
             fmt.Alignment = StringAlignment.Far;
 
 

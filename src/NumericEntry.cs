@@ -75,8 +75,9 @@ namespace WiMax
                 case NumPad.Key.Clear:
                     this.lEntry.Text = "";
                     break;
-                // OK and Cancel both just close the form, and lEntry keeps whatever was typed.
+                // OK closes with DialogResult.OK; Cancel just closes, so the entry is not taken.
                 case NumPad.Key.OK:
+                    this.DialogResult = DialogResult.OK;
                     this.Close();
                     break;
                 case NumPad.Key.Cancel:

@@ -708,6 +708,7 @@ namespace WiMax
 			SpecParms.Ranges = (byte) Restore.Value("ScanData_Ranges", 1);
 			SpecParms.StartBin = (uint)Restore.Value("ScanData_StartBin", 48000);
 			SpecParms.NumberOfBins = (uint)Restore.Value("ScanData_NumberOfBins", 2000);
+			SpecParms.Flags = Restore.Value("ScanData_Flags", (ushort)0);
 			// The trigger is saved as 0 or 1. Any nonzero value restores it as on.
 			short temp = Restore.Value("ScanData_Trigger", (short)0);
 			if (temp != 0)
@@ -801,6 +802,7 @@ namespace WiMax
 	private static void StoreFirmwareVersion(byte[] data, uint length)
 	{
 		FirmwareVersion = System.Text.Encoding.ASCII.GetString(data, 0, (int) length);
+		FirmwareVersion.PadRight(chFirmwareVersion.Length, '\0').CopyTo(0, chFirmwareVersion, 0, chFirmwareVersion.Length);
     }
 	
 	private static void StoreSerialNumber(byte[] data, uint length)
@@ -808,6 +810,7 @@ namespace WiMax
 		// Always takes exactly 6 bytes, whatever length says. The firmware version, in contrast,
 		// uses the stated length.
 		SerialNumber = System.Text.Encoding.ASCII.GetString(data, 0, 6);
+		SerialNumber.CopyTo(0, chSerialNumber, 0, chSerialNumber.Length);
 	}
 	private static void StoreCurrentFrequency(byte[] data, uint length)
 	{

@@ -1,0 +1,13 @@
+using System;
+using System.Windows.Forms;
+
+namespace WiMax
+{
+	public class MainForm : Form
+	{
+		public MainForm()
+		{
+			this.Text = "WiMax";
+		}
+	}
+}
