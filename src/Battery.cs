@@ -6,7 +6,7 @@ namespace WiMax
 	static class Battery
 	{
 		public static byte Flags = 0;
-		public static ushort Percent = 100;
+		public static ushort Percent = 0;
 		public static ushort BatteryVoltage = 0;
 		public static ushort SupplyVoltage = 0;
 		public static bool Low = false;

@@ -140,11 +140,12 @@ namespace WiMax
         }
 
         /// <summary>
-        /// Indexes Caption and Text, so it must not run before the constructor fills them.
-        /// InitializeComponent sets Size before it attaches this handler.
+        /// Indexes Caption and Text, so it does nothing until the constructor has filled them:
+        /// the autoscaling in InitializeComponent can resize the control before that.
         /// </summary>
         private void GPS_Resize(object sender, EventArgs e)
         {
+            if (Text[NUMFIELDS - 1] == null) return;
             pbGlobe.Left = this.Width / 2;
             pbGlobe.Width = this.Width / 2;
             pbGlobe.Top = this.Height / 5;

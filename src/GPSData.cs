@@ -81,7 +81,7 @@ namespace WiMax
 
 			AltitudeDirection = data[pos];
 			pos+=1;
-			Altitude = FlipUInt32(data, pos);
+			AltitudeRaw = FlipUInt32(data, pos);
 			pos+=4;
 			SemiMajorUncertaintyValue = data[pos];
 			pos+=1;

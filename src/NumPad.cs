@@ -35,7 +35,7 @@ namespace WiMax
 					continue;
 				Keys[i] = new Button();
 				Keys[i].Parent = this;
-				Keys[i].Font = new Font(FontFamily.GenericSansSerif, 20, FontStyle.Bold);
+				Keys[i].Font = new Font(FontFamily.GenericSansSerif, 16, FontStyle.Bold);
 				Keys[i].BackColor = Color.DarkGoldenrod;
 				Keys[i].ForeColor = Color.White;
 				Keys[i].Text = KeyLayout[i] < 10 ? KeyLayout[i].ToString() : Names[KeyLayout[i] - 10];

@@ -43,7 +43,7 @@ namespace WiMax
             this.lEntry.ForeColor = Color.FromArgb(0x40, 0x40, 0);
             this.lEntry.Location = new Point(0x1d, 0x18);
             this.lEntry.Name = "lEntry";
-            this.lEntry.Size = new Size(0x179, 0x43);
+            this.lEntry.Size = new Size(0x179, 0x50);
             this.lEntry.TabIndex = 0;
             this.lEntry.TextAlign = ContentAlignment.MiddleRight;
             this.pNumPad.BackColor = Color.DarkGoldenrod;

@@ -89,8 +89,8 @@ namespace WiMax
 					if(rssi[i] > PeakRSSI)
 					{
 						PeakRSSI = rssi[i];
-						// Each bin is 0.05 frequency units: FirstBin 48000, i 1 gives 2400.
-						PeakFrequency = (FirstBin + i - 1) * 0.05;
+						// Each bin is 0.05 frequency units: FirstBin 48000, i 0 gives 2400.
+						PeakFrequency = (FirstBin + i) * 0.05;
 					}
 					offset += sizeof(short);
 				}

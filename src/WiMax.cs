@@ -378,9 +378,9 @@ namespace WiMax
     }
     public static void QueueFrequency(double frequency)
     {
-        // Converts MHz to 0.05 MHz steps. The fractional part is truncated, so 2490.0 becomes
-        // 49800.
-        SingleFrequency = (uint)(frequency / 0.05);
+        // Converts MHz to 0.05 MHz steps, rounded to the nearest step, so 2490.0 becomes 49800
+        // and 2300.1 becomes 46002.
+        SingleFrequency = (uint)Math.Round(frequency / 0.05);
     }
     public static void QueueIndex(int index)
     {

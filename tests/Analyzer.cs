@@ -7,12 +7,11 @@ using Xunit;
 
 namespace WiMax.Tests
 {
-    // Each test gets a fresh device file playing the analyzer, a Portal open on it and no saved
-    // settings. The core is static state, so the parts the tests touch are reset here.
+    // Each test gets a fresh device file playing the analyzer and no saved settings. The core is
+    // static state, so the parts the tests touch are reset here.
     public abstract class Analyzer : IDisposable
     {
         protected readonly string Device = Path.GetTempFileName();
-        protected Portal Port = new Portal();
 
         protected Analyzer()
         {
@@ -26,13 +25,11 @@ namespace WiMax.Tests
             WiMax.FrequencyListUpdated = false;
             WiMax.FrequencyListLength = 0;
             WiMax.FrequencyListIndex = 0;
-            WiMax.SetPortalReference(ref Port);
-            Assert.True(Port.Open());
+            WiMax.SpectrumPktRcvd = WiMax.WiMaxPktRcvd = WiMax.WiMaxDataRcvd = WiMax.SingleIndexPktRcvd = false;
         }
 
         public virtual void Dispose()
         {
-            Port.Close();
             Environment.SetEnvironmentVariable("FTD2XX_DEVICE", null);
             File.Delete(Device);
             File.Delete(Device + ".sent");

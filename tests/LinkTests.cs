@@ -8,6 +8,20 @@ namespace WiMax.Tests
     // Portal.Poll to WiMax.ProcessRecord.
     public class LinkTests : Analyzer
     {
+        Portal Port = new Portal();
+
+        public LinkTests()
+        {
+            WiMax.SetPortalReference(ref Port);
+            Assert.True(Port.Open());
+        }
+
+        public override void Dispose()
+        {
+            Port.Close();
+            base.Dispose();
+        }
+
         [Fact]
         public void CommandIsSentAsOneChecksummedFrame()
         {
@@ -59,6 +73,7 @@ namespace WiMax.Tests
             Assert.Equal(4, WiMax.SpecData.Length);
             Assert.Equal(new short[] { -100, -50, -120, -80 }, new ArraySegment<short>(WiMax.SpecData.rssi, 0, 4));
             Assert.Equal(-50, WiMax.SpecData.PeakRSSI);
+            Assert.Equal(2450.05, WiMax.SpecData.PeakFrequency, 6);
             Assert.Equal(100, WiMax.SpecData.GetResBW());
             Assert.True(WiMax.SpecData.TriggerData);
         }
@@ -100,7 +115,7 @@ namespace WiMax.Tests
         public void GpsPacketsOfBothFormatsAreLoaded()
         {
             Send(Frame(WiMax.rspGPSData, Bytes(new byte[4], (byte)0, new byte[] { 0x40, 0, 0, 0 }, new byte[] { 0xc0, 0, 0, 0 },
-                new byte[16], new byte[] { 0x03, 0xe8, 0x00, 0x38, 0xcf, 0xf8 }, new byte[4], (byte)9, (byte)7,
+                new byte[] { 0, 0, 0, 0x64, 0 }, new byte[11], new byte[] { 0x03, 0xe8, 0x00, 0x38, 0xcf, 0xf8 }, new byte[4], (byte)9, (byte)7,
                 new byte[6], new byte[] { 0x00, 0x80 })));
             Port.Poll();
             Assert.Equal(45.0, WiMax.ThisGPS.LatDegrees);
@@ -108,6 +123,7 @@ namespace WiMax.Tests
             Assert.Equal(new byte[] { 1, 2, 3 }, new[] { WiMax.ThisGPS.Hour, WiMax.ThisGPS.Minute, WiMax.ThisGPS.Second });
             Assert.Equal(7, WiMax.ThisGPS.TrkSats);
             Assert.True(WiMax.ThisGPS.Lock3D);
+            Assert.Equal(100.0, WiMax.ThisGPS.Altitude);
 
             Send(Frame(WiMax.rspNewGPSData, Bytes("$GPGGA,123456,4807.038,N,01131.000,W,0,08,0.9,545.4,M")));
             Port.Poll();
