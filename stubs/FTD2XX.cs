@@ -13,8 +13,7 @@ namespace WiMax
 		{
 			FT_OK = 0,
 			FT_INVALID_HANDLE = 1,
-			FT_DEVICE_NOT_FOUND = 2,
-			FT_IO_ERROR = 4
+			FT_DEVICE_NOT_FOUND = 2
 		}
 
 		public class DeviceListInfoNode
