@@ -101,7 +101,16 @@ namespace WiMax
 			Scan.Dock = DockStyle.Top;
 			Scan.Height = 80;
 			Scan.Action += new FrequencyScan.ActionEventHandler(this.Scan_Action);
-			NewButton(NewPanel(page, DockStyle.Bottom, 50), "Bandwidth", new EventHandler(this.bBandwidth_Click));
+			Panel bottom = NewPanel(page, DockStyle.Bottom, 50);
+			NewButton(bottom, "Clear List", new EventHandler(this.bClearList_Click));
+			NewButton(bottom, "Add Frequency", new EventHandler(this.bAddFrequency_Click));
+			NewButton(bottom, "Bandwidth", new EventHandler(this.bBandwidth_Click));
+			// Side by side, Bandwidth on the left
+			foreach (Control c in bottom.Controls)
+			{
+				c.Dock = DockStyle.Left;
+				c.Width = 150;
+			}
 
 			//
 			// Single index: multipath of one preamble
@@ -303,6 +312,27 @@ namespace WiMax
 			Save.Write("WiBw", (short)p.Choice);
 			p.Dispose();
 			WiMax.SetWiMaxParms();
+		}
+
+		//
+		// Add Frequency and Clear List change the scan list, which is then sent, saved and shown
+		//
+		private void bAddFrequency_Click(object sender, EventArgs e)
+		{
+			double v;
+			if (Entry("Add Frequency (MHz)", out v))
+			{
+				WiMax.AddFrequency(v);
+				WiMax.SendFrequencyList();
+				Scan.UpdateFrequencies();
+			}
+		}
+
+		private void bClearList_Click(object sender, EventArgs e)
+		{
+			WiMax.ClearFrequencyList();
+			WiMax.SendFrequencyList();
+			Scan.UpdateFrequencies();
 		}
 
 		private void bIndex_Click(object sender, EventArgs e)

@@ -249,6 +249,29 @@ namespace WiMax.Tests
         }
 
         [Fact]
+        public void ScanListIsAddedToAndCleared()
+        {
+            Start();
+            Page(1);
+            Type("2500", "OK");
+            Button("Add Frequency").PerformClick();
+            Type("2600", "OK");
+            Button("Add Frequency").PerformClick();
+            Assert.True(Has(Sent(), Frame(0x0e, Bytes((byte)3, 49800u, 50000u, 52000u))));
+            Assert.Equal(3, All<FrequencyBox>().Count(b => b.Visible));
+
+            int length = Sent().Length;
+            Type("2700", "CANCEL");
+            Button("Add Frequency").PerformClick();
+            Assert.Equal(length, Sent().Length);
+
+            Button("Clear List").PerformClick();
+            Assert.True(Has(Sent(), Frame(0x0e, 0)));
+            Assert.Equal(0, Restore.Read("ScanListCount", -1));
+            Assert.Equal(0, All<FrequencyBox>().Count(b => b.Visible));
+        }
+
+        [Fact]
         public void SingleIndexIsSentAndItsMultipathPlotted()
         {
             Start();
