@@ -19,7 +19,7 @@ namespace WiMax
 		private string BarText = "";
 		private int BarDirection = BAR_HORIZONTAL;
 		private bool FlashEnabled;
-		private int FlashState;
+		private int FlashState = FLASH_ON;
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.Timer timer1;
 
@@ -164,7 +164,8 @@ namespace WiMax
 					i = (BarMax - BarMin);
 					top = (thickness*(BarValue-BarMin))/i + Height;
 					left = 0;
-					// In the vertical case width and height stay zero, so the rectangle is empty.
+					width = Width;
+					height = Height - top;
 					break;
 
 			}
@@ -191,10 +192,12 @@ namespace WiMax
 					height = Height;
 					break;
 				case BAR_VERTICAL:
+					// The unfilled remainder lies above the bar.
 					thickness = -Height;
 					i = (BarMax - BarMin);
-					top = (thickness*(BarValue-BarMin))/i + Height;
+					height = (thickness*(BarValue-BarMin))/i + Height;
 					left = 0;
+					width = Width;
 					break;
 
 			}

@@ -57,6 +57,7 @@ namespace WiMax
         public BarChart(Control c)
         {
             InitializeComponent();
+            Init();
             AllocateArrays(Bars);
             for (uint u = 0; u < Bars; u++)
                 SetValue(u, Color.White, DataBottom);
@@ -69,6 +70,7 @@ namespace WiMax
         public BarChart(Control c, int clr_mode)
         {
             InitializeComponent();
+            Init();
             ColorMode = clr_mode;
             AllocateArrays(Bars);
             for (uint u = 0; u < Bars; u++)
@@ -158,9 +160,9 @@ namespace WiMax
                 int screenY;
                 int screenBottom = pb.Y;
                 int x;
-                // Each bar is half its slot wide, by integer division. Width 1000 gives 800/228 =
-                // 3 px, and any Width under 285 gives 0 for 114 bars.
-                int w = 8 * Width / 10 / (Bars * 2);
+                // Each bar is half its slot wide, by integer division, and at least 1 px. Width
+                // 1000 gives 800/228 = 3 px, and any Width under 285 gives 1 px for 114 bars.
+                int w = Math.Max(1, 8 * Width / 10 / (Bars * 2));
                 int dx = 8 * Width / 10 / Bars;
                 sf.Alignment = StringAlignment.Center;
                 for (int ctr = 0; ctr < Bars; ctr++)
@@ -208,6 +210,7 @@ namespace WiMax
             // A zero size would make the Bitmap constructor throw, so in that case the old bitmap
             // and grid values are kept.
             if ((Width <= 0) || (Height <= 0)) return;
+            MemBmp.Dispose();
             MemBmp = new Bitmap(Width, Height);
             GridTop = Height / 10;
             GridBottom = 9 * Height / 10;

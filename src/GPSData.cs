@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 
 namespace WiMax
@@ -171,24 +172,28 @@ namespace WiMax
 					Minute = (byte)(((int)(u-(Hour*10000)))/100);
 					Second = (byte)(u-Hour*10000-Minute*100);
 				}
-				double Lat = double.Parse(split[2]);
+				// Position and altitude fields are empty while there is no fix; they give 0.
+				double Lat;
+				double.TryParse(split[2], NumberStyles.Float, CultureInfo.InvariantCulture, out Lat);
 				// e.g. 4807.038 splits into 48 degrees plus 7.038/60, giving about 48.1173.
 				int  LatDegrees = (int)(Lat/100);
 				this.LatDegrees = (((Lat-(LatDegrees*100))/(double)60)+LatDegrees);
-				if (split[3][0]=='N')
+				if (split[3].StartsWith("N"))
 				{
 					LatitudeSign=0;
 				}
 				else
 					LatitudeSign=1;
-				Lat = double.Parse(split[4]);
+				double.TryParse(split[4], NumberStyles.Float, CultureInfo.InvariantCulture, out Lat);
 				LatDegrees = (int)(Lat/100);
 				LonDegrees = (((Lat-(LatDegrees*100))/(double)60)+LatDegrees);
-				if (split[5][0]=='W')
+				if (split[5].StartsWith("W"))
 				{
 					LonDegrees = 0-LonDegrees;
 				}
 				LatDegrees = int.Parse(split[6]);
+				// This format knows no 2D lock, so one left by the binary format is cleared.
+				Lock2D=false;
 				if (LatDegrees>0)
 				{
 					Lock3D=true;
@@ -196,7 +201,7 @@ namespace WiMax
 				else
 					Lock3D=false;
 				TrkSats = byte.Parse(split[7]);
-				Altitude = double.Parse(split[9]);
+				double.TryParse(split[9], NumberStyles.Float, CultureInfo.InvariantCulture, out Altitude);
 
 			}
 			catch (Exception)

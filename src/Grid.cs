@@ -457,7 +457,7 @@ namespace WiMax
             // at the end. MemBmp must match the control size, and it is replaced on every resize.
             Graphics g = Graphics.FromImage(MemBmp);
 
-            g.FillRectangle(new SolidBrush(Color.Black), this.ClientRectangle);
+            g.FillRectangle(BlackBrush, this.ClientRectangle);
             fmt.Alignment = StringAlignment.Center;
             fmt.LineAlignment = StringAlignment.Center;
             g.DrawString(TopLegendStr, font, WhiteBrush, TopLegendRect, fmt);
@@ -602,6 +602,7 @@ namespace WiMax
             }
             e.Graphics.DrawImage(MemBmp, 0, 0);
             g.Dispose();
+            p.Dispose(); GreenPen.Dispose(); RedPen.Dispose(); GrayPen.Dispose(); font.Dispose(); fmt.Dispose();
         }
 
         private void Grid_MouseMove(object sender, MouseEventArgs e)
@@ -627,6 +628,7 @@ namespace WiMax
             // kept as it was.
             if (this.Width > 0 && this.Height > 0)
             {
+                MemBmp.Dispose();
                 MemBmp = new Bitmap(this.Width, this.Height);
                 GridTop = this.Height / 10;
                 GridBottom = 9 * this.Height / 10;
@@ -647,7 +649,7 @@ namespace WiMax
                 BottomLegendRect.Height = this.Height / 20;
                 BottomLegendRect.Width = GridRangeX;
                 BottomLegendRect.X = GridLeft;			
-                BottomLegendRect.Y = (this.Bottom + GridBottom) / 2;
+                BottomLegendRect.Y = (this.Height + GridBottom) / 2;
                 // The left legend box is laid out for text rotated 90 degrees, so its width is the
                 // grid height and its height is half the left margin.
                 LeftLegendRect.Width = Math.Abs(GridRangeY);

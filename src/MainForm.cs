@@ -58,7 +58,6 @@ namespace WiMax
 			lStatus.SetBounds(5, 10, 380, 24);
 			BatteryBar = new Bar(top, Color.Green, Color.Black);
 			BatteryBar.SetBounds(390, 5, 200, 30);
-			BatteryBar.Flash = false;
 			bLog = NewButton(top, "Log", new EventHandler(this.bLog_Click));
 			bLog.Dock = DockStyle.None;
 			bLog.SetBounds(600, 5, 90, 30);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Windows.Forms;
 
 namespace WiMax
@@ -23,7 +24,7 @@ namespace WiMax
         public double GetDouble()
         {
             double d;
-            bool ok = double.TryParse(this.lEntry.Text, out d);
+            bool ok = double.TryParse(this.lEntry.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out d);
             if (ok)
             {
                 return d;

@@ -50,16 +50,15 @@ namespace WiMax
 		{
 			FileName = name;
 			// Fire a worker thread
-			ThreadPool.QueueUserWorkItem(new WaitCallback(ThreadProc));
+			ThreadPool.QueueUserWorkItem(new WaitCallback(ThreadProc), name);
 		}
 
 		/// <summary>
-		/// The name is read from the shared static field when the worker runs. If Play is called
-		/// again before that, the later name is the one played.
+		/// The name is handed to each worker, so every Play call plays its own sound.
 		/// </summary>
 		static void ThreadProc(Object stateInfo) 
 		{
-			Stream file = Assembly.GetExecutingAssembly().GetManifestResourceStream(FileName) ;
+			Stream file = Assembly.GetExecutingAssembly().GetManifestResourceStream((string)stateInfo) ;
 			byte[] tune;
 			tune = new byte[file.Length];
 			file.Read (tune, 0, (int)file.Length);

@@ -816,7 +816,7 @@ namespace WiMax
 	{
 		uint freq_step = System.BitConverter.ToUInt32(data, 0);
 		CurrentChannel = StepToChannel(freq_step);
-		MessageBox.Show(freq_step.ToString());
+		System.Diagnostics.Debug.WriteLine(freq_step.ToString());
 
 	}
 	private static void StoreSpectrumData(byte[] data, uint length)

@@ -66,8 +66,8 @@ namespace WiMax
 
         /// <summary>
         /// Parses a buffer of records. Each record has a 2-byte id and a 2-byte length, and the
-        /// length field is skipped, so the payload size comes only from the id. Unknown ids advance
-        /// by no payload and are read again as the next header.
+        /// length field is skipped, so the payload size comes only from the id. Unknown ids skip
+        /// the payload their length gives.
         /// </summary>
         public void Load(byte[] data, uint length)
         {
@@ -185,6 +185,7 @@ namespace WiMax
                             break;
 
                         default:
+                            Index += BitConverter.ToUInt16(data, Index - 2);
                             break;
                     }
                 }
@@ -296,6 +297,7 @@ namespace WiMax
                             break;
 
                         default:
+                            Index += BitConverter.ToUInt16(data, Index - 2);
                             break;
                     }
                 }

@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -22,7 +24,11 @@ namespace WiMax.Tests
                 NumPad pad = ne.Controls.Find("pNumPad", false)[0].Controls.OfType<NumPad>().Single();
                 foreach (string k in new[] { "1", "2", ".", "5", ".", "7", "<-" })
                     Key(pad, k).PerformClick();
-                Assert.Equal(12.5, ne.GetDouble());
+                // The point key is a decimal point under a culture whose decimal mark is a comma too
+                CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                try { Assert.Equal(12.5, ne.GetDouble()); }
+                finally { Thread.CurrentThread.CurrentCulture = culture; }
                 Key(pad, "CLR").PerformClick();
                 Assert.Equal(0.0, ne.GetDouble());
                 Key(pad, "CANCEL").PerformClick();

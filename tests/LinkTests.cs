@@ -1,5 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace WiMax.Tests
@@ -44,6 +47,18 @@ namespace WiMax.Tests
             Assert.Equal("ABC123", WiMax.SerialNumber);
             Assert.Equal("ABC123", new string(WiMax.chSerialNumber));
             Assert.StartsWith("V1.23\0", new string(WiMax.chFirmwareVersion));
+
+            // A set-frequency reply is stored without a dialog (any dialog shown is closed)
+            bool dialog = false;
+            System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
+            t.Interval = 50;
+            t.Tick += (s, e) => { foreach (Form f in Application.OpenForms) { dialog = true; f.Close(); } };
+            t.Start();
+            Send(Frame(WiMax.rspSetFrequency, Bytes(12085u)));
+            Port.Poll();
+            t.Stop();
+            Assert.False(dialog);
+            Assert.Equal(2, WiMax.CurrentChannel);
         }
 
         [Fact]
@@ -125,13 +140,18 @@ namespace WiMax.Tests
             Assert.True(WiMax.ThisGPS.Lock3D);
             Assert.Equal(100.0, WiMax.ThisGPS.Altitude);
 
+            // Read the same under a culture whose decimal mark is a comma
             Send(Frame(WiMax.rspNewGPSData, Bytes("$GPGGA,123456,4807.038,N,01131.000,W,0,08,0.9,545.4,M")));
-            Port.Poll();
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try { Port.Poll(); }
+            finally { Thread.CurrentThread.CurrentCulture = culture; }
             Assert.Equal(12, WiMax.ThisGPS.Hour);
             Assert.Equal(48.1173, WiMax.ThisGPS.LatDegrees, 4);
             Assert.Equal(-11.5167, WiMax.ThisGPS.LonDegrees, 4);
             Assert.False(WiMax.ThisGPS.Lock3D);
             Assert.Equal(8, WiMax.ThisGPS.TrkSats);
+            Assert.Equal(545.4, WiMax.ThisGPS.Altitude);
         }
 
         [Fact]

@@ -220,6 +220,12 @@ namespace WiMax.Tests
             FrequencyBox[] boxes = All<FrequencyBox>().ToArray();
             Assert.True(Pixels(boxes[1], WiMax.FrequencyColor[1]) > Pixels(boxes[0], WiMax.FrequencyColor[0]));
             Assert.NotEqual(0, Pixels(All<BarChart>().Single(), WiMax.FrequencyColor[1]));
+            // A narrow window still shows the bar
+            Form.ClientSize = new Size(270, 700);
+            All<BarChart>().Single().Invalidate();
+            Pump(150);
+            Assert.NotEqual(0, Pixels(All<BarChart>().Single(), WiMax.FrequencyColor[1]));
+            Form.ClientSize = new Size(1000, 700);
 
             typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .Invoke(boxes[1], new object[] { EventArgs.Empty });
@@ -311,6 +317,13 @@ namespace WiMax.Tests
             Assert.Equal("10:15:30", gps.Text[3].Text);
             Assert.Equal("11.51667 E", gps.Text[1].Text);
             Assert.Equal("3D LOCK", gps.Text[6].Text);
+
+            // Without a fix the position fields are empty: the lock and count are the new ones
+            Send(Frame(WiMax.rspNewGPSData, Bytes("$GPGGA,101600,,,,,0,03,,,M")));
+            Pump(150);
+            Assert.Equal("10:16:00", gps.Text[3].Text);
+            Assert.Equal("3", gps.Text[5].Text);
+            Assert.Equal("UNLOCKED", gps.Text[6].Text);
         }
 
         [Fact]
@@ -321,7 +334,15 @@ namespace WiMax.Tests
             Assert.True(Has(Sent(), ask));
             Send(Frame(WiMax.rspGetBatteryLevel, Bytes((byte)0, (ushort)55, (ushort)7400, (ushort)0)));
             Pump(150);
-            Assert.Equal(55, All<Bar>().Single().Value);
+            Bar bar = All<Bar>().Single();
+            Assert.Equal(55, bar.Value);
+            Assert.NotEqual(0, Pixels(bar, Color.Green));
+
+            // A vertical bar is drawn too, rising from the bottom
+            bar.SetVertical();
+            Send(Frame(WiMax.rspGetBatteryLevel, Bytes((byte)0, (ushort)90, (ushort)7400, (ushort)0)));
+            Pump(150);
+            Assert.NotEqual(0, Pixels(bar, Color.Green));
 
             File.Delete(Device + ".sent");
             Pump(9000);
