@@ -28,7 +28,6 @@ namespace WiMax
 		}
 
 		private string m_fileName;
-		static private string FileName;
 
 		public Sound()
 		{
@@ -48,7 +47,6 @@ namespace WiMax
 		/// </summary>
 		static public void Play(string name)
 		{
-			FileName = name;
 			// Fire a worker thread
 			ThreadPool.QueueUserWorkItem(new WaitCallback(ThreadProc), name);
 		}
