@@ -16,13 +16,13 @@ namespace WiMax
         private PictureBox pbGlobe;
         private PictureBox pbSatellite;
 
-        public Label[] Caption = new Label[7];
+        public Label[] Caption = new Label[NUMFIELDS];
         /// <summary>
         /// This array hides the control's own Text property, so inside this class Text means the
         /// boxes. Rows are 0 latitude, 1 longitude, 2 date, 3 time, 4 visible, 5 tracked and 6
         /// status, and NewData writes by these indexes.
         /// </summary>
-        public TextBox[] Text = new TextBox[7];
+        public TextBox[] Text = new TextBox[NUMFIELDS];
         const int NUMFIELDS = 7;
         /// <summary>
         /// Rows are spaced Height/8 here but Height/7 in GPS_Resize, so the layout shifts on the
@@ -31,7 +31,7 @@ namespace WiMax
         public GPS(Control c)
         {
             InitializeComponent();
-            for (int ctr = 0; ctr < 7; ctr++)
+            for (int ctr = 0; ctr < NUMFIELDS; ctr++)
             {
                 Caption[ctr] = new Label();
                 Caption[ctr].Parent = this;

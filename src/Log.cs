@@ -57,21 +57,21 @@ namespace WiMax
             Write(0, tmp, header_size);
 
             // One count byte plus 16 four-byte entries, always 65 bytes, whatever the list length.
-            uint scan_size = (uint)(1 + 4 * 16);
+            uint scan_size = (uint)(1 + 4 * WiMax.FREQUENCY_LIST_MAX);
             tmp = new byte[scan_size];
             ndx = 0;
             tmp[ndx++] = WiMax.ReportedFrequencyListLength;
-            for (short j = 0; j < 16; j++)
+            for (short j = 0; j < WiMax.FREQUENCY_LIST_MAX; j++)
             {
                 Toolbox.ToBytes(WiMax.ReportedFrequencyList[j], ref tmp, ndx);
                 ndx += 4;
             }
-            Write(15, tmp, scan_size);
+            Write(WiMax.rspGetWiFrequency, tmp, scan_size);
 
             // Reuses the scan buffer, and only its first 2 bytes are written.
             tmp[0] = WiMax.CurrentPreamble;
             tmp[1] = WiMax.FrequencyListIndex;
-            Write(13, tmp, 2);
+            Write(WiMax.rspSetSingleIndex, tmp, 2);
             Logging = true;
         }
 

@@ -16,7 +16,7 @@ namespace WiMax
 		/// <summary>
 		/// One flag per preamble index (0..113) for each of 16 frequency list entries.
 		/// </summary>
-		private bool[,] Hot = new bool[16, 114];
+		private bool[,] Hot = new bool[WiMax.FREQUENCY_LIST_MAX, 114];
 		public PreambleControl(Control c, Color clr)
 		{
 			//
@@ -25,14 +25,14 @@ namespace WiMax
 			InitializeComponent();
 			Parent = c;
 
-			for(int i = 0; i < 16; i++)
+			for(int i = 0; i < WiMax.FREQUENCY_LIST_MAX; i++)
 			{
 				for(int j = 0; j < 114; j++)
 				{
 					Hot[i, j] = false;
 				}
 			}
-			bc = new BarChart(this, 1);
+			bc = new BarChart(this, BarChart.CLR_BY_OWNER);
 			bc.Left = 0;
 			bc.Top = 0;
 			bc.Width = Width;

@@ -15,10 +15,10 @@ namespace WiMax
         private const int ID = 5;
         private const int ENDTRIGGER1 = 6;
         private const int COMPLETE = 7;
-        private const int MAXRECLEN =(8192);
-        private static int RecordState = 1;
+        private const int MAXRECLEN = 8192;
+        private static int RecordState = START;
         public static uint RecordLength = 0;
-        public static byte RecordID = 0x17;
+        public static byte RecordID = WiMax.rspSingleIndexData;
         public static byte[] RecordData = new byte[MAXRECLEN];
         public static uint RecordOutLength = 0;
         public static byte[] RecordOut = new byte[MAXRECLEN];
@@ -112,8 +112,8 @@ namespace WiMax
         }
 
         /// <summary>
-        /// Frame decoder: 0x11 0x12, an ID byte, payload, then 0x11 0x13. Inside the frame a
-        /// literal 0x11 arrives as 0x11 0x14. Always returns 0; poll RecordComplete for the result.
+        /// Frame decoder: DLE STX, an ID byte, payload, then DLE ETX. Inside the frame a literal
+        /// DLE arrives as DLE DLE_DLE. Always returns SUCCESS; poll RecordComplete for the result.
         /// </summary>
         public static int Process(byte data)
         {
@@ -121,31 +121,31 @@ namespace WiMax
             switch (RecordState)
             {
                 case START:
-                    if (data == 0x11)
+                    if (data == (byte)PCCOMM_SYNCH.DLE)
                         RecordState = TRIGGER1;
                     break;
                 case TRIGGER1:
-                    if (data == 0x12)
+                    if (data == (byte)PCCOMM_SYNCH.STX)
                         RecordState = TRIGGER2;
                     else
                         RecordState = START;
                     break;
                 case TRIGGER2:
                     RecordID = data;
-                    // An ID of 0x11 is itself escaped, so the next byte must be 0x14.
-                    if (RecordID == 0x11)
+                    // An ID of DLE is itself escaped, so the next byte must be DLE_DLE.
+                    if (RecordID == (byte)PCCOMM_SYNCH.DLE)
                         RecordState = ID_EXCEPTION;
                     else
                         RecordState = ID;
                     break;
                 case ID_EXCEPTION:
-                    if (data == 0x14)
+                    if (data == (byte)PCCOMM_SYNCH.DLE_DLE)
                         RecordState = ID;
                     else
                         RecordState = START;
                     break;
                 case ID:
-                    if (data == 0x11)
+                    if (data == (byte)PCCOMM_SYNCH.DLE)
                         RecordState = ENDTRIGGER1;
                     else
                     {
@@ -157,7 +157,7 @@ namespace WiMax
                     }
                     break;
                 case ENDTRIGGER1:
-                    if (data == 0x13)
+                    if (data == (byte)PCCOMM_SYNCH.ETX)
                     {
                         RecordState = COMPLETE;
                         // The frame is accepted only when the ID XORed with every payload byte
@@ -165,10 +165,10 @@ namespace WiMax
                         if (Checksum() != 0)
                             RecordState = START;
                     }
-                    else if (data == 0x14)
+                    else if (data == (byte)PCCOMM_SYNCH.DLE_DLE)
                     {
                         RecordState = ID;
-                        RecordData[RecordLength++] = 0x11;
+                        RecordData[RecordLength++] = (byte)PCCOMM_SYNCH.DLE;
                         if (RecordLength == MAXRECLEN)
                             RecordState = START;
                     }
@@ -184,7 +184,7 @@ namespace WiMax
             // Any failed or restarted frame clears the buffered payload.
             if (RecordState == START)
                 Reset();
-            return 0;
+            return (int)PCCOMM_SUCCESS.SUCCESS;
         }
 
 
@@ -207,28 +207,28 @@ namespace WiMax
 
         /// <summary>
         /// Encodes inrec with the same escaping Process expects; no ID byte is written. The worst
-        /// case of every byte being 0x11 needs 2 * inlen + 4 bytes, so inlen must stay under 4094
+        /// case of every byte being DLE needs 2 * inlen + 4 bytes, so inlen must stay under 4094
         /// to fit RecordOut.
         /// </summary>
         public static void Format(byte[] inrec, uint inlen)
         {
             uint outlen = 0;
-            RecordOut[outlen++] = 0x11;
-            RecordOut[outlen++] = 0x12;
+            RecordOut[outlen++] = (byte)PCCOMM_SYNCH.DLE;
+            RecordOut[outlen++] = (byte)PCCOMM_SYNCH.STX;
             for (uint i = 0; i < inlen; i++)
             {
-                if (inrec[i] == 0x11)
+                if (inrec[i] == (byte)PCCOMM_SYNCH.DLE)
                 {
-                    RecordOut[outlen++] = 0x11;
-                    RecordOut[outlen++] = 0x14;
+                    RecordOut[outlen++] = (byte)PCCOMM_SYNCH.DLE;
+                    RecordOut[outlen++] = (byte)PCCOMM_SYNCH.DLE_DLE;
                 }
                 else
                 {
                     RecordOut[outlen++] = inrec[i];
                 }
             }
-            RecordOut[outlen++] = 0x11;
-            RecordOut[outlen++] = 0x13;
+            RecordOut[outlen++] = (byte)PCCOMM_SYNCH.DLE;
+            RecordOut[outlen++] = (byte)PCCOMM_SYNCH.ETX;
             RecordOutLength = outlen;
         }
 

@@ -26,7 +26,7 @@ namespace WiMax
 		private static int RecordState = START;
 
 		public static uint   RecordLength  = 0;
-		public static byte   RecordID   = (byte)22;
+		public static byte   RecordID   = WiMax.rspWiMaxData;
 		public static byte[] RecordData = new byte[MAXRECLEN];
 		public static uint   RecordOutLength  = 0;
 		public static byte[] RecordOut = new byte[MAXRECLEN];

@@ -64,11 +64,11 @@ namespace WiMax
 			}
 
 			// Slots 3 and 4 have no buttons but are still copied out with every Return event.
-			state[0] = 4;
-			state[1] = 0;
-			state[2] = 0;
-			state[3] = 0;
-			state[4] = 0;
+			state[0] = STATE_LIVE;
+			state[1] = STATE_OFF;
+			state[2] = STATE_OFF;
+			state[3] = STATE_OFF;
+			state[4] = STATE_OFF;
 		}
 
 		ColorButton[,] Choice = new ColorButton[3,5];
@@ -137,7 +137,7 @@ namespace WiMax
 				for(I=0;I<3;I++)
 				{
 					state[I] = mask[I];
-					Choice[I,4-state[I]].Push();
+					Choice[I,STATE_LIVE-state[I]].Push();
 				}
 			}
 			catch
@@ -197,7 +197,7 @@ namespace WiMax
 			}
 
 			// Row 0 (LIVE) gives 4 and row 4 (OFF) gives 0, e.g. clicking AVG in row 2 stores 2.
-			state[B1] = (byte)(4-B2);
+			state[B1] = (byte)(STATE_LIVE-B2);
 
 			OnReturn(new ReturnEventArgs(1,state));
 		}

@@ -7,10 +7,9 @@ namespace WiMax
     public partial class Parms : Form
     {
         /// <summary>
-        /// Codes: 1 = 5 MHz, 2 = 10 MHz, 3 = 7 MHz, 4 = 3.5 MHz, 5 = 8.75 MHz; the code order does
-        /// not follow bandwidth order.
+        /// One of the WiMax.BW_ codes; the code order does not follow bandwidth order.
         /// </summary>
-        public int Choice = 1;
+        public int Choice = WiMax.BW_5000;
         public Parms(int parm)
         {
             InitializeComponent();
@@ -20,19 +19,19 @@ namespace WiMax
             // Choice unchanged.
             switch (Choice)
             {
-                case 4:
+                case WiMax.BW_3500:
                     b350.BackColor = Color.LightBlue;
                     break;
-                case 1:
+                case WiMax.BW_5000:
                     b500.BackColor = Color.LightBlue;
                     break;
-                case 3:
+                case WiMax.BW_7000:
                     b700.BackColor = Color.LightBlue;
                     break;
-                case 5:
+                case WiMax.BW_8750:
                     b875.BackColor = Color.LightBlue;
                     break;
-                case 2:
+                case WiMax.BW_10000:
                     b1000.BackColor = Color.LightBlue;
                     break;
                 default:
@@ -47,31 +46,31 @@ namespace WiMax
         /// </summary>
         private void b350_Click(object sender, EventArgs e)
         {
-            Choice = 4;
+            Choice = WiMax.BW_3500;
             Close();
         }
 
         private void b500_Click(object sender, EventArgs e)
         {
-            Choice = 1;
+            Choice = WiMax.BW_5000;
             Close();
         }
 
         private void b700_Click(object sender, EventArgs e)
         {
-            Choice = 3;
+            Choice = WiMax.BW_7000;
             Close();
         }
 
         private void b875_Click(object sender, EventArgs e)
         {
-            Choice = 5;
+            Choice = WiMax.BW_8750;
             Close();
         }
 
         private void b1000_Click(object sender, EventArgs e)
         {
-            Choice = 2;
+            Choice = WiMax.BW_10000;
             Close();
         }
     }
