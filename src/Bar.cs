@@ -83,7 +83,7 @@ namespace WiMax
 			set{
 				// Clamps to [Min, Max] using the current bounds, so set Min and Max before Value;
 				// a later bound change does not re-clamp a stored value.
-				BarValue = (short)Math.Max(Math.Min(BarMax, value), BarMin);
+				BarValue = Math.Max(Math.Min(BarMax, value), BarMin);
 				Invalidate();
 			}
 		}

@@ -335,7 +335,7 @@ namespace WiMax
         }
         public int Count()
         {
-            return (int)Bars;
+            return Bars;
         }
     }
 }//end of namespace

@@ -106,7 +106,7 @@ namespace WiMax
             SelectBG.Text = "Select All BG";
             SelectBG.Type = 0;
             SelectBG.Click += new EventHandler(SelectBG_Click);
-            SelectBG.Tag = (int) 1;
+            SelectBG.Tag = 1;
 
             ClearBG = new ColorButton();
             ClearBG.Parent = this;
@@ -124,7 +124,7 @@ namespace WiMax
             ClearBG.Text = "Clear All BG";
             ClearBG.Type = 0;
             ClearBG.Click += new EventHandler(ClearBG_Click);
-            ClearBG.Tag = (int) 1;
+            ClearBG.Tag = 1;
 
             // The reverse map is filled inside this loop. It has to finish before the pre-check
             // loop at the end of Load reads AHBandReverse.
@@ -163,7 +163,7 @@ namespace WiMax
             SelectA.Text = "All A";
             SelectA.Type = 0;
             SelectA.Click += new EventHandler(SelectA_Click);
-            SelectA.Tag = (int) 1;
+            SelectA.Tag = 1;
 
             SelectH = new ColorButton();
             SelectH.Parent = this;
@@ -180,7 +180,7 @@ namespace WiMax
             SelectH.Text = "All H";
             SelectH.Type = 0;
             SelectH.Click += new EventHandler(SelectH_Click);
-            SelectH.Tag = (int) 1;
+            SelectH.Tag = 1;
 
             SelectUNIL = new ColorButton();
             SelectUNIL.Parent = this;
@@ -197,7 +197,7 @@ namespace WiMax
             SelectUNIL.Text = "UNII Lo";
             SelectUNIL.Type = 0;
             SelectUNIL.Click += new EventHandler(SelectUNIL_Click);
-            SelectUNIL.Tag = (int) 1;
+            SelectUNIL.Tag = 1;
 
             SelectUNIM = new ColorButton();
             SelectUNIM.Parent = this;
@@ -214,7 +214,7 @@ namespace WiMax
             SelectUNIM.Text = "UNII Mid";
             SelectUNIM.Type = 0;
             SelectUNIM.Click += new EventHandler(SelectUNIM_Click);
-            SelectUNIM.Tag = (int) 1;
+            SelectUNIM.Tag = 1;
 
             SelectUNIH = new ColorButton();
             SelectUNIH.Parent = this;
@@ -231,7 +231,7 @@ namespace WiMax
             SelectUNIH.Text = "UNII Hi";
             SelectUNIH.Type = 0;
             SelectUNIH.Click += new EventHandler(SelectUNIH_Click);
-            SelectUNIH.Tag = (int) 1;
+            SelectUNIH.Tag = 1;
 
             ClearAH = new ColorButton();
             ClearAH.Parent = this;
@@ -248,7 +248,7 @@ namespace WiMax
             ClearAH.Text = "Clear All AH";
             ClearAH.Type = 0;
             ClearAH.Click += new EventHandler(ClearAH_Click);
-            ClearAH.Tag = (int) 1;
+            ClearAH.Tag = 1;
 
             Ok = new ColorButton();
             Ok.Parent = this;
@@ -265,7 +265,7 @@ namespace WiMax
             Ok.Text = "Ok";
             Ok.Type = 0;
             Ok.Click += new EventHandler(Ok_Click);
-            Ok.Tag = (int) 1;
+            Ok.Tag = 1;
 
             Cancel = new ColorButton();
             Cancel.Parent = this;
@@ -282,7 +282,7 @@ namespace WiMax
             Cancel.Text = "Cancel";
             Cancel.Type = 0;
             Cancel.Click += new EventHandler(Cancel_Click);
-            Cancel.Tag = (int) 1;
+            Cancel.Tag = 1;
 
             int channel;
 

@@ -92,7 +92,7 @@ namespace WiMax
                     this.fb[i].Height = this.Height;
                     this.fb[i].Width = this.Width / this.NumFrequencies;
                     // Raw list values are in 0.05 steps, so 50000 shows as 2500.0.
-                    this.fb[i].SetFrequency((double)(WiMax.FrequencyList[i]) * 0.05);
+                    this.fb[i].SetFrequency(WiMax.FrequencyList[i] * 0.05);
                 }
             }
             for (int i = this.NumFrequencies; i < MAX_FREQUENCIES; i++)

@@ -72,13 +72,13 @@ namespace WiMax
 
 			// Latitude is scaled so 2^31 means 90 degrees; the sign comes from LatitudeSign, not
 			// this value.
-			LatDegrees = (Latitude)*((double)90/(Math.Pow((double)2,31)));
+			LatDegrees = Latitude*(90/Math.Pow(2,31));
 
 			Longitude = FlipInt32(data, pos);
 			pos+=4;
 
 			// Signed longitude, 2^31 = 180 degrees, e.g. -2^30 gives -90.
-			LonDegrees = (double)(Longitude)/(Math.Pow((double)2,31))*180;
+			LonDegrees = Longitude/Math.Pow(2,31)*180;
 
 			AltitudeDirection = data[pos];
 			pos+=1;
@@ -117,7 +117,7 @@ namespace WiMax
 			pos+=1;
 
 			// This field is read in host byte order, unlike the flipped fields around it.
-			Dop = (ushort)BitConverter.ToUInt16(data, pos);
+			Dop = BitConverter.ToUInt16(data, pos);
 			pos+=2;
 
 			pos+=4;
@@ -168,8 +168,8 @@ namespace WiMax
 					string t=split[1].Substring(0,6);
 					int u=int.Parse(t);
 					// e.g. 123456 gives hour 12, minute 34, second 56.
-					Hour = (byte)((double)u/(double)10000);
-					Minute = (byte)(((int)(u-(Hour*10000)))/100);
+					Hour = (byte)((double)u/10000);
+					Minute = (byte)((u-Hour*10000)/100);
 					Second = (byte)(u-Hour*10000-Minute*100);
 				}
 				// Position and altitude fields are empty while there is no fix; they give 0.
@@ -177,7 +177,7 @@ namespace WiMax
 				double.TryParse(split[2], NumberStyles.Float, CultureInfo.InvariantCulture, out Lat);
 				// e.g. 4807.038 splits into 48 degrees plus 7.038/60, giving about 48.1173.
 				int  LatDegrees = (int)(Lat/100);
-				this.LatDegrees = (((Lat-(LatDegrees*100))/(double)60)+LatDegrees);
+				this.LatDegrees = (((Lat-(LatDegrees*100))/60)+LatDegrees);
 				if (split[3].StartsWith("N"))
 				{
 					LatitudeSign=0;
@@ -186,7 +186,7 @@ namespace WiMax
 					LatitudeSign=1;
 				double.TryParse(split[4], NumberStyles.Float, CultureInfo.InvariantCulture, out Lat);
 				LatDegrees = (int)(Lat/100);
-				LonDegrees = (((Lat-(LatDegrees*100))/(double)60)+LatDegrees);
+				LonDegrees = (((Lat-(LatDegrees*100))/60)+LatDegrees);
 				if (split[5].StartsWith("W"))
 				{
 					LonDegrees = 0-LonDegrees;

@@ -562,7 +562,7 @@ namespace WiMax
                 {
                     // Text line i is placed at row i-1 in tenths of the grid height, so line 1
                     // sits on GridTop and line 0 sits one row above it.
-                    g.DrawString(GridString[i], font, WhiteBrush, (float)(GridLeft + 5), (float)(GridTop + (i - 1) * (GridBottom - GridTop) / 10));
+                    g.DrawString(GridString[i], font, WhiteBrush, GridLeft + 5, GridTop + (i - 1) * (GridBottom - GridTop) / 10);
                 }
             }
 

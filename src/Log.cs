@@ -35,7 +35,7 @@ namespace WiMax
             tmp[3] = (byte)'Y';
             tmp[4] = (byte)'F';
             tmp[5] = (byte)' ';
-            tmp[6] = (byte)0x01;
+            tmp[6] = 0x01;
             int i;
             for (i = 0; i < 6; i++)
             {
@@ -45,7 +45,7 @@ namespace WiMax
             {
                 tmp[i + 13] = (byte)WiMax.chFirmwareVersion[i];
             }
-            Toolbox.ToBytes(WiMax.Rf.CBands, ref tmp, (short)29);
+            Toolbox.ToBytes(WiMax.Rf.CBands, ref tmp, 29);
             short ndx = 31;
             for (i = 0; i < WiMax.Rf.CBands; i++)
             {   

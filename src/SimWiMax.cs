@@ -38,8 +38,8 @@ namespace WiMax
 		/// <summary>
 		/// Readings are stored in sixteenths of a unit, so -72 becomes -1152.
 		/// </summary>
-		public static short rssi = (short)(-72 * 16);
-		public static short cinr = (short)(-3 * 16);
+		public static short rssi = -72 * 16;
+		public static short cinr = -3 * 16;
 
 		private static uint cs_count = 0;
 
@@ -63,8 +63,8 @@ namespace WiMax
 
 			// 2.5
 			RecordData[i++] = 100;
-			RecordData[i++] = (byte)0;
-			RecordData[i++] = (byte)0;
+			RecordData[i++] = 0;
+			RecordData[i++] = 0;
  
 
 			// 4 (cinr) 2 bytes
@@ -123,8 +123,8 @@ namespace WiMax
 
 			// 2.5
 			RecordData[i++] = 100;
-			RecordData[i++] = (byte)0;
-			RecordData[i++] = (byte)0;
+			RecordData[i++] = 0;
+			RecordData[i++] = 0;
  
 
 			// 4 (cinr) 2 bytes
@@ -345,7 +345,7 @@ namespace WiMax
 			  RecordOut[j++] = (byte)PCCOMM_SYNCH.DLE_DLE;
 	 		}
 			else
-			  RecordOut[j++] = (byte)inrec[i];
+			  RecordOut[j++] = inrec[i];
 		  }
 
 		  RecordOut[j++] = (byte)PCCOMM_SYNCH.DLE;

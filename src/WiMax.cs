@@ -208,7 +208,7 @@ namespace WiMax
             case rspSetMode:
                 // Mode changes reset the per-channel noise averages, so values left from the
                 // previous mode are not carried over.
-                CurrentMode = (byte)data[0];
+                CurrentMode = data[0];
                 InitializeNoiseData();
                 break;
             case rspSetFrequency:
@@ -328,7 +328,7 @@ namespace WiMax
 
 	public static void SetMode(byte mode)
 	{
-		byte[] b = new byte[2] { (byte)cmdSetMode, mode };
+		byte[] b = new byte[2] { cmdSetMode, mode };
 		//
         if (Port != null)
 		    Port.Write(b, 2);
@@ -443,7 +443,7 @@ namespace WiMax
 		b[0] = cmdSetWiParms;
 		b[1] = bandwidth;
         //
-		Toolbox.ToBytes(fft, ref b, (short)2);
+		Toolbox.ToBytes(fft, ref b, 2);
 		//
         if (Port != null)
 		    Port.Write(b, 4);
@@ -507,7 +507,7 @@ namespace WiMax
 		// reaches is 2 + 16 * 4 = 66 bytes, well inside the 512-byte buffer.
 		byte[] b = new byte[512];
 		//
-		b[ptr++] = (byte)cmdSetWiFrequency;
+		b[ptr++] = cmdSetWiFrequency;
 		b[ptr++] = FrequencyListLength;
 		for (int freq_idx = 0; freq_idx < FrequencyListLength; freq_idx++)
 		{
@@ -517,7 +517,7 @@ namespace WiMax
             // run restores the same list.
             UpdateScanListRegistry(freq_idx, (int) FrequencyList[freq_idx]);
 		}
-        UpdateScanListCountRegistry((int) FrequencyListLength);
+        UpdateScanListCountRegistry(FrequencyListLength);
 		//
         if (Port != null)
 		    Port.Write(b, (uint)ptr);
@@ -685,7 +685,7 @@ namespace WiMax
         }
         else
         {
-            retval = (uint)(12420);  // Channel 14
+            retval = 12420;  // Channel 14
         }
         //
         return retval;
