@@ -116,7 +116,6 @@ namespace WiMax
             Text[1].Text = (Math.Abs(data.LonDegrees)).ToString("F5") + ew;
             // The date is month/day/year, with month and day padded to two digits.
             Text[2].Text = (data.Month).ToString("D2") + "/" + (data.Day).ToString("D2") + "/" + (data.Year).ToString();
-            uint ms = data.Milliseconds / 1000;
             Text[3].Text = (data.Hour).ToString("D2") + ":" + (data.Minute).ToString("D2") + ":" + (data.Second).ToString("D2");
             Text[4].Text = (data.VisSats).ToString();
             Text[5].Text = (data.TrkSats).ToString();

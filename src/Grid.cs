@@ -443,10 +443,6 @@ namespace WiMax
 
         private void Grid_Paint(object sender, PaintEventArgs e)
         {
-            Pen p = new Pen(Color.White);
-            Pen GreenPen = new Pen(Color.FromArgb(128, 255, 128));
-            Pen RedPen = new Pen(Color.FromArgb(255, 96, 96));
-            Pen GrayPen = new Pen(Color.Gray);
             Font font = new Font(FontFamily.GenericSansSerif, 12, FontStyle.Bold, GraphicsUnit.Point);
             StringFormat fmt = new StringFormat();
             RectangleF yLegend = new RectangleF();
@@ -602,7 +598,7 @@ namespace WiMax
             }
             e.Graphics.DrawImage(MemBmp, 0, 0);
             g.Dispose();
-            p.Dispose(); GreenPen.Dispose(); RedPen.Dispose(); GrayPen.Dispose(); font.Dispose(); fmt.Dispose();
+            font.Dispose(); fmt.Dispose();
         }
 
         private void Grid_MouseMove(object sender, MouseEventArgs e)

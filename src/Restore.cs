@@ -12,7 +12,6 @@ namespace WiMax
         /// Shared by Open, Value and Close, so calls must not interleave across threads.
         /// </summary>
         static RegistryKey rk;
-        static object s;
 
         public static short Open()
         {
@@ -36,26 +35,22 @@ namespace WiMax
         /// </summary>
         public static short Value(string name, short def)
         {
-            s = rk.GetValue(name, def);
-            return System.Convert.ToInt16(s);
+            return System.Convert.ToInt16(rk.GetValue(name, def));
         }
 
         public static ushort Value(string name, ushort def)
         {
-            s = rk.GetValue(name, def);
-            return System.Convert.ToUInt16(s);
+            return System.Convert.ToUInt16(rk.GetValue(name, def));
         }
 
         public static uint Value(string name, uint def)
         {
-            s = rk.GetValue(name, def);
-            return System.Convert.ToUInt32(s);
+            return System.Convert.ToUInt32(rk.GetValue(name, def));
         }
 
         public static int Value(string name, int def)
         {
-            s = rk.GetValue(name, def);
-            return System.Convert.ToInt32(s);
+            return System.Convert.ToInt32(rk.GetValue(name, def));
         }
 
         /// <summary>

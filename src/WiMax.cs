@@ -191,8 +191,6 @@ namespace WiMax
     //
      public static short ProcessRecord(int id, byte[] data, uint bytes)
     {
-        // This is always 0; no case changes it.
-        short retcode = 0;
 		//
           	PacketReceived = true;
 		//
@@ -274,7 +272,7 @@ namespace WiMax
 				break;		
         }
 		//
-        return retcode;
+        return 0;
     }
 	public static void InitializeNoiseData()
 	{
@@ -471,7 +469,6 @@ namespace WiMax
 	public static void SendFrequencyList()
 	{
         int num_scan_freqs;
-        double scan_freq;
         int i;
 
 		// The saved scan list is loaded only on the first call of the run. Later calls resend the
@@ -482,14 +479,12 @@ namespace WiMax
             num_scan_freqs = RetrieveScanListCountRegistry();
             if (num_scan_freqs > 0)     // If ScanListCount is valid...
             {
-                scan_freq = 0;
                 for (i = 0; i < num_scan_freqs; i++)  // then grab the entries
                 {
                     // Saved entries are in 0.05 MHz steps. They are converted to MHz here because
                     // AddFrequency scales them back to steps. AddFrequency's -1 result is ignored,
                     // so saved entries past the 16th are dropped.
-                    scan_freq = RetrieveScanListRegistry(i) * 0.05;
-                    AddFrequency(scan_freq);
+                    AddFrequency(RetrieveScanListRegistry(i) * 0.05);
                 }
             }
             else
