@@ -138,7 +138,7 @@ namespace WiMax
 		private Rectangle GetBarRect()
 		{
 			int thickness;
-			int i = 0;
+			int range = 0;
 			int top = 0;
 			int left = 0;
 			int width = 0;
@@ -149,20 +149,20 @@ namespace WiMax
 					break;
 				case BAR_HORIZONTAL:
 					thickness = Width;
-					i = (BarMax - BarMin);
+					range = (BarMax - BarMin);
 					top = 0;
 					left = 0;
 					// With Width 146, Min 0, Max 100, Value 50: width = 146*50/100 = 73. Max equal
 					// to Min divides by zero.
-					width = (thickness*(BarValue-BarMin))/i;
+					width = (thickness*(BarValue-BarMin))/range;
 					height = Height;
 					break;
 				case BAR_VERTICAL:
 					// Negative thickness makes a vertical bar grow upward from the bottom: Height
 					// 100, Value 25 of 0..100 gives top = -25 + 100 = 75.
 					thickness = -Height;
-					i = (BarMax - BarMin);
-					top = (thickness*(BarValue-BarMin))/i + Height;
+					range = (BarMax - BarMin);
+					top = (thickness*(BarValue-BarMin))/range + Height;
 					left = 0;
 					width = Width;
 					height = Height - top;
@@ -174,7 +174,7 @@ namespace WiMax
 		private Rectangle GetFillRect()
 		{
 			int thickness;
-			int i = 0;
+			int range = 0;
 			int top = 0;
 			int left = 0;
 			int width = 0;
@@ -185,8 +185,8 @@ namespace WiMax
 					break;
 				case BAR_HORIZONTAL:
 					thickness = Width;
-					i = (BarMax - BarMin);
-					left = (thickness*(BarValue-BarMin))/i;
+					range = (BarMax - BarMin);
+					left = (thickness*(BarValue-BarMin))/range;
 					top = 0;
 					width = Width - left;
 					height = Height;
@@ -194,8 +194,8 @@ namespace WiMax
 				case BAR_VERTICAL:
 					// The unfilled remainder lies above the bar.
 					thickness = -Height;
-					i = (BarMax - BarMin);
-					height = (thickness*(BarValue-BarMin))/i + Height;
+					range = (BarMax - BarMin);
+					height = (thickness*(BarValue-BarMin))/range + Height;
 					left = 0;
 					width = Width;
 					break;

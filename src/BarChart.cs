@@ -35,7 +35,7 @@ namespace WiMax
         Pen BrightWhite = new Pen(Color.White);
         Pen BrightGreen = new Pen(Color.FromArgb(128, 255, 128));
         Pen BrightRed = new Pen(Color.FromArgb(255, 96, 96));
-        Pen White = new Pen(Color.Gray);
+        Pen Gray = new Pen(Color.Gray);
         Pen ThisPen;
         RectangleF rf = new RectangleF();
         Font Font10 = new Font(FontFamily.GenericSansSerif, 10, FontStyle.Regular);
@@ -135,30 +135,30 @@ namespace WiMax
             {
                 // Example: with Height 200 the lines fall at 20, 36, ..., 180. With DataTop 0 and
                 // DataBottom -100 the labels run 0, -10, ..., -100.
-                int L1y = Height / 10 + ctr * 8 * Height / 100;
-                short vLevel = (short)(DataTop - ctr * Math.Abs(DataTop - DataBottom) / 10);
-                rf.Y = L1y - rf.Height / 2;
+                int lineY = Height / 10 + ctr * 8 * Height / 100;
+                short level = (short)(DataTop - ctr * Math.Abs(DataTop - DataBottom) / 10);
+                rf.Y = lineY - rf.Height / 2;
 
-                g.DrawString(vLevel.ToString(), Font10, WhiteBrush, rf, sf);
+                g.DrawString(level.ToString(), Font10, WhiteBrush, rf, sf);
                 // The eleventh line is skipped because it lies on the x axis arrow.
-                if (ctr < 10) g.DrawLine(White, Width / 10, L1y, 9 * Width / 10, L1y);
+                if (ctr < 10) g.DrawLine(Gray, Width / 10, lineY, 9 * Width / 10, lineY);
             }
 
 
             rf.Y = Height / 2;
             Draw.RotatedText(g, "RSSI (dBm)", 90, Font12, WhiteBrush, rf.X, rf.Y);
 
-            Point pb = new Point(Width / 10, 9 * Height / 10);
-            int L1 = 8 * Height / 10;
-            int L2 = 8 * Width / 10;
-            Draw.Arrow(g, 90, pb, L1, Color.DarkBlue);
-            Draw.Arrow(g, 0, pb, L2 + 10, Color.DarkBlue);
+            Point origin = new Point(Width / 10, 9 * Height / 10);
+            int yAxisLength = 8 * Height / 10;
+            int xAxisLength = 8 * Width / 10;
+            Draw.Arrow(g, 90, origin, yAxisLength, Color.DarkBlue);
+            Draw.Arrow(g, 0, origin, xAxisLength + 10, Color.DarkBlue);
 
 
             if (Bars > 0)
             {
                 int screenY;
-                int screenBottom = pb.Y;
+                int screenBottom = origin.Y;
                 int x;
                 // Each bar is half its slot wide, by integer division, and at least 1 px. Width
                 // 1000 gives 800/228 = 3 px, and any Width under 285 gives 1 px for 114 bars.
@@ -169,9 +169,9 @@ namespace WiMax
                 {
                     if (Data[ctr] >= -100)
                     {
-                        // Example: Width 1000 gives pb.X 100 and L2 800, so bar 57 starts at 100 +
-                        // 5 + 57*800/114 = 505.
-                        x = pb.X + 5 + (ctr) * L2 / Bars; //+5 is selected margin
+                        // Example: Width 1000 gives origin.X 100 and xAxisLength 800, so bar 57
+                        // starts at 100 + 5 + 57*800/114 = 505.
+                        x = origin.X + 5 + (ctr) * xAxisLength / Bars; //+5 is selected margin
                         screenY = Normalize(Data[ctr]);
                         if (ColorMode == CLR_BY_Y)
                             g.FillRectangle(GetColorBrush(Data[ctr]), x, screenY, w, screenBottom - screenY);

@@ -159,42 +159,40 @@ namespace WiMax
 
 			try
 			{
-				ASCIIEncoding AE = new ASCIIEncoding();
-				string S = AE.GetString(data,0,(int)length);
-				string s = S;
-				string[] split = s.Split(new Char [] {','});
+				ASCIIEncoding ascii = new ASCIIEncoding();
+				string sentence = ascii.GetString(data,0,(int)length);
+				string[] split = sentence.Split(new Char [] {','});
 				if (split[1].Length>=6)
 				{
-					string t=split[1].Substring(0,6);
-					int u=int.Parse(t);
+					int hhmmss=int.Parse(split[1].Substring(0,6));
 					// e.g. 123456 gives hour 12, minute 34, second 56.
-					Hour = (byte)((double)u/10000);
-					Minute = (byte)((u-Hour*10000)/100);
-					Second = (byte)(u-Hour*10000-Minute*100);
+					Hour = (byte)((double)hhmmss/10000);
+					Minute = (byte)((hhmmss-Hour*10000)/100);
+					Second = (byte)(hhmmss-Hour*10000-Minute*100);
 				}
 				// Position and altitude fields are empty while there is no fix; they give 0.
-				double Lat;
-				double.TryParse(split[2], NumberStyles.Float, CultureInfo.InvariantCulture, out Lat);
+				double ddmm;
+				double.TryParse(split[2], NumberStyles.Float, CultureInfo.InvariantCulture, out ddmm);
 				// e.g. 4807.038 splits into 48 degrees plus 7.038/60, giving about 48.1173.
-				int  LatDegrees = (int)(Lat/100);
-				this.LatDegrees = (((Lat-(LatDegrees*100))/60)+LatDegrees);
+				int  degrees = (int)(ddmm/100);
+				LatDegrees = (((ddmm-(degrees*100))/60)+degrees);
 				if (split[3].StartsWith("N"))
 				{
 					LatitudeSign=0;
 				}
 				else
 					LatitudeSign=1;
-				double.TryParse(split[4], NumberStyles.Float, CultureInfo.InvariantCulture, out Lat);
-				LatDegrees = (int)(Lat/100);
-				LonDegrees = (((Lat-(LatDegrees*100))/60)+LatDegrees);
+				double.TryParse(split[4], NumberStyles.Float, CultureInfo.InvariantCulture, out ddmm);
+				degrees = (int)(ddmm/100);
+				LonDegrees = (((ddmm-(degrees*100))/60)+degrees);
 				if (split[5].StartsWith("W"))
 				{
 					LonDegrees = 0-LonDegrees;
 				}
-				LatDegrees = int.Parse(split[6]);
+				int fix = int.Parse(split[6]);
 				// This format knows no 2D lock, so one left by the binary format is cleared.
 				Lock2D=false;
-				if (LatDegrees>0)
+				if (fix>0)
 				{
 					Lock3D=true;
 				}

@@ -28,50 +28,50 @@ namespace WiMax
             // version, 29 to 30 the band count, then 8 bytes per band (start and stop). Three
             // bands give 55 bytes.
             uint header_size = (uint)(31 + WiMax.Rf.CBands * 8);
-            byte[] tmp = new byte[header_size];
-            tmp[0] = (byte)'B';
-            tmp[1] = (byte)'V';
-            tmp[2] = (byte)'S';
-            tmp[3] = (byte)'Y';
-            tmp[4] = (byte)'F';
-            tmp[5] = (byte)' ';
-            tmp[6] = 0x01;
+            byte[] record = new byte[header_size];
+            record[0] = (byte)'B';
+            record[1] = (byte)'V';
+            record[2] = (byte)'S';
+            record[3] = (byte)'Y';
+            record[4] = (byte)'F';
+            record[5] = (byte)' ';
+            record[6] = 0x01;
             int i;
             for (i = 0; i < 6; i++)
             {
-                tmp[i + 7] = (byte)WiMax.chSerialNumber[i];
+                record[i + 7] = (byte)WiMax.chSerialNumber[i];
             }
             for (i = 0; i < 16; i++)
             {
-                tmp[i + 13] = (byte)WiMax.chFirmwareVersion[i];
+                record[i + 13] = (byte)WiMax.chFirmwareVersion[i];
             }
-            Toolbox.ToBytes(WiMax.Rf.CBands, ref tmp, 29);
+            Toolbox.ToBytes(WiMax.Rf.CBands, ref record, 29);
             short ndx = 31;
             for (i = 0; i < WiMax.Rf.CBands; i++)
             {   
-                Toolbox.ToBytes(WiMax.Rf.CBand[i].Start, ref tmp, ndx);
+                Toolbox.ToBytes(WiMax.Rf.CBand[i].Start, ref record, ndx);
                 ndx += 4;
-                Toolbox.ToBytes(WiMax.Rf.CBand[i].Stop, ref tmp, ndx);
+                Toolbox.ToBytes(WiMax.Rf.CBand[i].Stop, ref record, ndx);
                 ndx += 4;
             }
-            Write(0, tmp, header_size);
+            Write(0, record, header_size);
 
             // One count byte plus 16 four-byte entries, always 65 bytes, whatever the list length.
             uint scan_size = (uint)(1 + 4 * WiMax.FREQUENCY_LIST_MAX);
-            tmp = new byte[scan_size];
+            record = new byte[scan_size];
             ndx = 0;
-            tmp[ndx++] = WiMax.ReportedFrequencyListLength;
+            record[ndx++] = WiMax.ReportedFrequencyListLength;
             for (short j = 0; j < WiMax.FREQUENCY_LIST_MAX; j++)
             {
-                Toolbox.ToBytes(WiMax.ReportedFrequencyList[j], ref tmp, ndx);
+                Toolbox.ToBytes(WiMax.ReportedFrequencyList[j], ref record, ndx);
                 ndx += 4;
             }
-            Write(WiMax.rspGetWiFrequency, tmp, scan_size);
+            Write(WiMax.rspGetWiFrequency, record, scan_size);
 
             // Reuses the scan buffer, and only its first 2 bytes are written.
-            tmp[0] = WiMax.CurrentPreamble;
-            tmp[1] = WiMax.FrequencyListIndex;
-            Write(WiMax.rspSetSingleIndex, tmp, 2);
+            record[0] = WiMax.CurrentPreamble;
+            record[1] = WiMax.FrequencyListIndex;
+            Write(WiMax.rspSetSingleIndex, record, 2);
             Logging = true;
         }
 

@@ -131,18 +131,18 @@ namespace WiMax
 		/// </summary>
 		public void SetMask(byte[] mask)
 		{
-			int I=0;
+			int column=0;
 			try
 			{
-				for(I=0;I<3;I++)
+				for(column=0;column<3;column++)
 				{
-					state[I] = mask[I];
-					Choice[I,STATE_LIVE-state[I]].Push();
+					state[column] = mask[column];
+					Choice[column,STATE_LIVE-state[column]].Push();
 				}
 			}
 			catch
 			{
-				MessageBox.Show("SetMaskError"+I);
+				MessageBox.Show("SetMaskError"+column);
 			}
 		}
 
@@ -186,18 +186,18 @@ namespace WiMax
 
 		private void TraceControl_Click(object sender, EventArgs e)
 		{
-			ColorButton B = (ColorButton)sender;
-			int B1 = (int)(B.Tag)/256;
-			int B2 = (int)(B.Tag)%256;
+			ColorButton button = (ColorButton)sender;
+			int column = (int)(button.Tag)/256;
+			int row = (int)(button.Tag)%256;
 
 			for (int k=0;k<5;k++)
 			{
-				if (B2 != k)
-					Choice[B1,k].Pop();
+				if (row != k)
+					Choice[column,k].Pop();
 			}
 
 			// Row 0 (LIVE) gives 4 and row 4 (OFF) gives 0, e.g. clicking AVG in row 2 stores 2.
-			state[B1] = (byte)(STATE_LIVE-B2);
+			state[column] = (byte)(STATE_LIVE-row);
 
 			OnReturn(new ReturnEventArgs(1,state));
 		}

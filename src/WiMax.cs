@@ -705,8 +705,8 @@ namespace WiMax
 			SpecParms.NumberOfBins = (uint)Restore.Value("ScanData_NumberOfBins", 2000);
 			SpecParms.Flags = Restore.Value("ScanData_Flags", (ushort)0);
 			// The trigger is saved as 0 or 1. Any nonzero value restores it as on.
-			short temp = Restore.Value("ScanData_Trigger", (short)0);
-			if (temp != 0)
+			short trigger = Restore.Value("ScanData_Trigger", (short)0);
+			if (trigger != 0)
 			{
 				SpecParms.Trigger = true;
 			}
