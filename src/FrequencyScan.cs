@@ -11,7 +11,7 @@ namespace WiMax
     /// </summary>
     public class FrequencyScan : UserControl
     {
-        const int MAX_FREQUENCIES = 16;
+        const int MAX_FREQUENCIES = WiMax.MAX_FREQUENCIES;
         int CurrentIndex = 0;
         int NumFrequencies = 4;
         FrequencyBox[] fb = new FrequencyBox[MAX_FREQUENCIES];

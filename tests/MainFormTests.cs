@@ -9,7 +9,7 @@ using Xunit;
 
 namespace WiMax.Tests
 {
-    // Each job from the program's start: the main window as Program creates it, its timer
+    // Every view from the program's start: the main window as Program creates it, its timer
     // running, the stand-in file playing the analyzer.
     public class MainFormTests : Analyzer
     {
